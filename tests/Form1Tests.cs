@@ -37,6 +37,7 @@ namespace FindGeolCode.Tests
         public void Dispose()
         {
             form.Dispose();
+            Environment.CurrentDirectory = Path.GetTempPath();
             Directory.Delete(dir, true);
         }
 
