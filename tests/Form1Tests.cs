@@ -52,13 +52,14 @@ namespace FindGeolCode.Tests
                 if (shown == null) return;
                 timer.Stop();
                 seen.Add(shown.Text);
+                seen.Add(Connection(shown).State.ToString());
                 seen.AddRange(new[] { "label3", "txt_data", "txt_shp", "txt_legenda", "txt_out" }.Select(name => shown.Controls[name].Text));
                 shown.Close();
             };
             timer.Start();
             typeof(Form1).Assembly.GetType("FindGeolCode.Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 
-            Assert.Equal(new[] { "Find Geological Code", "Map 0 of 0", "", "", "", "" }, seen);
+            Assert.Equal(new[] { "Find Geological Code", "Open", "Map 0 of 0", "", "", "", "" }, seen);
         }
 
         [Fact]
@@ -82,7 +83,7 @@ namespace FindGeolCode.Tests
         [Fact]
         public void ExitClosesTheConnectionAndTheWindow()
         {
-            var conn = (SQLiteConnection)typeof(Form1).GetField("conn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            var conn = Connection(form);
             Click("btn_cancel");
             Assert.True(form.IsDisposed);
             Assert.Equal(ConnectionState.Closed, conn.State);
@@ -165,6 +166,11 @@ namespace FindGeolCode.Tests
                 "       5.000        5.000          1 \"MAPA\" \"U1\" \"Unified sand\"",
                 "      25.000        5.000          2 \"MAPA\" \"K2\" \"Clay\"",
             }, Output());
+        }
+
+        private static SQLiteConnection Connection(Form1 shown)
+        {
+            return (SQLiteConnection)typeof(Form1).GetField("conn", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shown);
         }
 
         private string Text(string control) => form.Controls[control].Text;
