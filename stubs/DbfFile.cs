@@ -4,6 +4,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using NetTopologySuite.IO.Esri.Dbf;
 using NetTopologySuite.IO.Esri.Dbf.Fields;
@@ -34,16 +35,16 @@ namespace FindGeolCode
 
     public class DbfHeader
     {
-        private readonly DbfFieldCollection fields;
+        private readonly DbfColumn[] columns;
 
         public DbfHeader(DbfFieldCollection fields)
         {
-            this.fields = fields;
+            columns = fields.Select(field => new DbfColumn(field)).ToArray();
         }
 
-        public int ColumnCount { get { return fields.Count; } }
+        public int ColumnCount { get { return columns.Length; } }
 
-        public DbfColumn this[int index] { get { return new DbfColumn(fields[index]); } }
+        public DbfColumn this[int index] { get { return columns[index]; } }
     }
 
     public class DbfRecord
