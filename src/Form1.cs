@@ -44,7 +44,7 @@ namespace FindGeolCode
             conn.Open();
 
             // The key is (x,y). A second input line with the same coordinates makes the insert
-            // throw, which ends reading at that line and keeps the rows before it.
+            // throw, which ends reading at that line, and Find code then writes nothing.
             string createStr = "create table xyp (x double, y double, point int, map varchar(12), code varchar(12), desc varchar(256), PRIMARY KEY (x,y))";
             SQLiteCommand createCmd = new SQLiteCommand(createStr, conn);
             createCmd.ExecuteNonQuery();
@@ -159,18 +159,18 @@ namespace FindGeolCode
                         string value = dbfrecord[i];
 
                         // IDSRF must come before POPIS and IN_TL in the header, since they use the
-                        // code read so far in this record, or "" if none. A repeated key makes Add
-                        // throw, and nothing here catches it.
+                        // code read so far in this record, or "" if none. A repeated key takes the
+                        // values of its last record.
                         if (dbf.Header[i].Name == "IDSRF") code = value.Trim();
                         if (dbf.Header[i].Name == "POPIS")
                         {
                             name = value;
-                            aNames.Add(code, name);
+                            aNames[code] = name;
                         }
                         if (dbf.Header[i].Name == "IN_TL")
                         {
                             name = value;
-                            aCodes.Add(code, name);
+                            aCodes[code] = name;
                         }
                     }
                 }
@@ -268,7 +268,7 @@ namespace FindGeolCode
             string search = "";
             string retStr = "";
 
-            ReadInputData();
+            if (!ReadInputData()) return;
             //Read all shp files
             SQLiteCommand insCmd;
             SQLiteDataReader reader;
@@ -373,14 +373,16 @@ namespace FindGeolCode
                                                 for (j = 0; j < polX.Count; j++)                                                
                                                 {
                                                     if (i == polX.Count) break;
-                                                    if ((polY[j] <= y && y <= polY[i]) || (polY[i] <= y && y <= polY[j]))
+                                                    if ((polY[j] <= y && y < polY[i]) || (polY[i] <= y && y < polY[j]))
                                                     {
                                                         // This is the x of the edge at height y; the state
                                                         // flips when that crossing lies at or right of the
                                                         // point. Example: edge (0,0)-(0,10) and point (-1,5)
-                                                        // give a crossing at x = 0, and -1 <= 0 flips it. A
-                                                        // horizontal edge at height y gives 0/0 = NaN, so
-                                                        // the comparison is false and nothing flips.
+                                                        // give a crossing at x = 0, and -1 <= 0 flips it. An
+                                                        // edge takes the y of its lower end but not of its
+                                                        // upper end, so a vertex at height y counts once
+                                                        // where the boundary passes it, and a horizontal
+                                                        // edge never.
                                                         if (x <= (polX[i] - polX[j]) * (y - polY[j]) / (polY[i] - polY[j]) + polX[j])
                                                         {
                                                             inside = !inside;
@@ -393,12 +395,13 @@ namespace FindGeolCode
                                                     nameState = nameState.Replace('\'', ' ');
                                                     nameState = nameState.Trim();
                                                     //save map name, code (IDVMP) for point (x,y)
-                                                    search = "update xyp set map=@map, code=@code, desc=@desc where point=@point;";
+                                                    search = "update xyp set map=@map, code=@code, desc=@desc where x=@x and y=@y;";
                                                     insCmd = new SQLiteCommand(search, conn);
                                                     insCmd.Parameters.AddWithValue("@map", mapName);
                                                     insCmd.Parameters.AddWithValue("@code", idvmpState.ToString());
                                                     insCmd.Parameters.AddWithValue("@desc", nameState);
-                                                    insCmd.Parameters.AddWithValue("@point", point);
+                                                    insCmd.Parameters.AddWithValue("@x", x);
+                                                    insCmd.Parameters.AddWithValue("@y", y);
                                                     insCmd.ExecuteNonQuery();
                                                 }
                                             }
@@ -442,7 +445,7 @@ namespace FindGeolCode
                     // x and y are padded to 12 characters with three decimals, and point to 10
                     // digits; 1234.5 becomes "    1234.500". The decimal separator follows the
                     // current culture.
-                    retStr = string.Format("{0,12:F3} {1,12:F3} {2,10:D} \"" + mapName + "\" \"" + idvmpState + "\" \"" + nameState+"\"", x, y, point);
+                    retStr = string.Format("{0,12:F3} {1,12:F3} {2,10:D} \"{3}\" \"{4}\" \"{5}\"", x, y, point, mapName, idvmpState, nameState);
                     str_w.WriteLine(retStr);
                 }
                 reader.Close();

@@ -128,23 +128,18 @@ namespace FindGeolCode.Tests
         }
 
         [Fact]
-        public void FindCodeStopsReadingAtARepeatedPoint()
+        public void FindCodeWritesNothingAfterARepeatedPoint()
         {
             WriteMap("MAPA_p", Area("1", "K1", "Sand", Box(0, 0, 10, 10)));
             var messages = FindCode("5 5 1", "6 6 2", "5 5 3", "7 7 4");
 
-            Assert.StartsWith("Error - ", messages[0]);
+            Assert.StartsWith("Error - ", messages.Single());
             Assert.Contains("UNIQUE", messages[0]);
-            Assert.Equal("Code for data are saved", messages[1]);
-            Assert.Equal(new[]
-            {
-                "       5.000        5.000          1 \"MAPA\" \"K1\" \"Sand\"",
-                "       6.000        6.000          2 \"MAPA\" \"K1\" \"Sand\"",
-            }, Output());
+            Assert.False(File.Exists(Path.Combine(dir, "out.dat")));
         }
 
         [Fact]
-        public void LegendReplacesCodesOfItsPolygons()
+        public void LegendReplacesCodesOfItsPolygonsAndItsLastRecordWins()
         {
             string legend = Path.Combine(dir, "legend.dbf");
             var fields = new List<DbfField>();
@@ -153,6 +148,7 @@ namespace FindGeolCode.Tests
             fields.AddCharacterField("IN_TL", 10);
             using (var writer = new DbfWriter(legend, fields, null))
             {
+                writer.Write(new Dictionary<string, object> { { "IDSRF", "1" }, { "POPIS", "Old sand" }, { "IN_TL", "U0" } });
                 writer.Write(new Dictionary<string, object> { { "IDSRF", "1" }, { "POPIS", "Unified sand" }, { "IN_TL", "U1" } });
             }
             Click("btn_legenda", dialog => Choose(dialog, legend));
