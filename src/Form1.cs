@@ -260,10 +260,10 @@ namespace FindGeolCode
             int i = 0, j = 0;
             double x, y;
 
-            string shpState = "";
+            string idsrf = "";
             string mapName = "";
-            string idvmpState = "";
-            string nameState = "";
+            string code = "";
+            string description = "";
 
             string search = "";
             string retStr = "";
@@ -299,33 +299,33 @@ namespace FindGeolCode
                             switch (shape.Type)
                             {
                                 case ShapeType.Polygon:
-                                    var state = shape as ShapePolygon;
-                                    shpState = state.GetMetadata("idsrf");
-                                    idvmpState = state.GetMetadata("idvmp"); //get IDVMP of each polygon                                                    
-                                    nameState = state.GetMetadata("nazov");
+                                    var polygon = shape as ShapePolygon;
+                                    idsrf = polygon.GetMetadata("idsrf");
+                                    code = polygon.GetMetadata("idvmp"); //get IDVMP of each polygon                                                    
+                                    description = polygon.GetMetadata("nazov");
 
                                     // With a legend chosen, polygons whose idsrf is in it take its
                                     // code and description; the rest keep the shapefile's own
                                     // idvmp and nazov.
                                     if (txt_legenda.Text != "") //use legenda
                                     {
-                                        if (aCodes.ContainsKey(shpState))
+                                        if (aCodes.ContainsKey(idsrf))
                                         {
-                                            idvmpState = aCodes[shpState].Trim();
+                                            code = aCodes[idsrf].Trim();
                                             // Assumes every key in aCodes is also in aNames, which
                                             // holds when each legend record has both POPIS and
                                             // IN_TL.
-                                            nameState = aNames[shpState].Trim();
+                                            description = aNames[idsrf].Trim();
                                         }
                                     }
 
                                     // A polygon with an empty code tags nothing, so points inside
                                     // it keep any earlier match.
-                                    if (idvmpState != "")//skip areas without IDVMP
+                                    if (code != "")//skip areas without IDVMP
                                     {
                                         // Each ring is tested on its own, so a point inside any
                                         // ring of the polygon is tagged.
-                                        foreach (PointD[] part in state.Parts)
+                                        foreach (PointD[] part in polygon.Parts)
                                         {
                                             // Sentinels so the first vertex sets both the minimum
                                             // and the maximum.
@@ -392,14 +392,14 @@ namespace FindGeolCode
                                                 }
                                                 if (inside == true)
                                                 {
-                                                    nameState = nameState.Replace('\'', ' ');
-                                                    nameState = nameState.Trim();
+                                                    description = description.Replace('\'', ' ');
+                                                    description = description.Trim();
                                                     //save map name, code (IDVMP) for point (x,y)
                                                     search = "update xyp set map=@map, code=@code, desc=@desc where x=@x and y=@y;";
                                                     insCmd = new SQLiteCommand(search, conn);
                                                     insCmd.Parameters.AddWithValue("@map", mapName);
-                                                    insCmd.Parameters.AddWithValue("@code", idvmpState.ToString());
-                                                    insCmd.Parameters.AddWithValue("@desc", nameState);
+                                                    insCmd.Parameters.AddWithValue("@code", code.ToString());
+                                                    insCmd.Parameters.AddWithValue("@desc", description);
                                                     insCmd.Parameters.AddWithValue("@x", x);
                                                     insCmd.Parameters.AddWithValue("@y", y);
                                                     insCmd.ExecuteNonQuery();
@@ -439,13 +439,13 @@ namespace FindGeolCode
                     y = reader.GetDouble(1);
                     point = reader.GetInt32(2);
                     mapName = reader.GetString(3); //map
-                    idvmpState = reader.GetString(4);//code
-                    nameState = reader.GetString(5);//desc
+                    code = reader.GetString(4);//code
+                    description = reader.GetString(5);//desc
 
                     // x and y are padded to 12 characters with three decimals, and point to 10
                     // digits; 1234.5 becomes "    1234.500". The decimal separator follows the
                     // current culture.
-                    retStr = string.Format("{0,12:F3} {1,12:F3} {2,10:D} \"{3}\" \"{4}\" \"{5}\"", x, y, point, mapName, idvmpState, nameState);
+                    retStr = string.Format("{0,12:F3} {1,12:F3} {2,10:D} \"{3}\" \"{4}\" \"{5}\"", x, y, point, mapName, code, description);
                     str_w.WriteLine(retStr);
                 }
                 reader.Close();
