@@ -398,7 +398,7 @@ namespace FindGeolCode
                                                     search = "update xyp set map=@map, code=@code, desc=@desc where x=@x and y=@y;";
                                                     insCmd = new SQLiteCommand(search, conn);
                                                     insCmd.Parameters.AddWithValue("@map", mapName);
-                                                    insCmd.Parameters.AddWithValue("@code", code.ToString());
+                                                    insCmd.Parameters.AddWithValue("@code", code);
                                                     insCmd.Parameters.AddWithValue("@desc", description);
                                                     insCmd.Parameters.AddWithValue("@x", x);
                                                     insCmd.Parameters.AddWithValue("@y", y);
