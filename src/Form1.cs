@@ -200,12 +200,12 @@ namespace FindGeolCode
                 using (StreamReader str_r = new StreamReader(fname))
                 {
                     string Text, search;
-                    string fractclass;
+                    string emptyLiteral;
                     double x, y, point;
 
                     // The SQL literal '' fills map, code and desc, so rows that match no polygon
                     // read back as empty strings rather than NULL when written out with GetString.
-                    fractclass = "''";  //empty string
+                    emptyLiteral = "''";  //empty string
                     //Get empty database
                     search = "delete from xyp";
                     SQLiteCommand insCmd = new SQLiteCommand(search, conn);
@@ -226,7 +226,7 @@ namespace FindGeolCode
                         if (!double.TryParse(line_par[0], out x)) continue;
                         if (!double.TryParse(line_par[1], out y)) continue;
                         if (!double.TryParse(line_par[2], out point)) continue;
-                        search = "insert into xyp (x,y,point,map,code,desc) values (@x, @y, @point, " + fractclass + ", " + fractclass + "," + fractclass + " )";
+                        search = "insert into xyp (x,y,point,map,code,desc) values (@x, @y, @point, " + emptyLiteral + ", " + emptyLiteral + "," + emptyLiteral + " )";
 
                         insCmd = new SQLiteCommand(search, conn);
                         insCmd.Parameters.AddWithValue("@x", x);
