@@ -199,7 +199,7 @@ namespace FindGeolCode
             {
                 using (StreamReader str_r = new StreamReader(fname))
                 {
-                    string Text, search;
+                    string line, search;
                     string emptyLiteral;
                     double x, y, point;
 
@@ -211,14 +211,14 @@ namespace FindGeolCode
                     SQLiteCommand insCmd = new SQLiteCommand(search, conn);
                     insCmd.ExecuteScalar();
 
-                    while ((Text = str_r.ReadLine()) != null)
+                    while ((line = str_r.ReadLine()) != null)
                     {
                         // With a comma decimal culture the dots become commas so TryParse accepts
                         // them, which is why the comma cannot also be a field separator: "4.5;2.0
                         // 7" becomes "4,5;2,0 7".
                         if (System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator == ",")
-                            Text = Text.Replace(".", ",");
-                        line_par = Text.Split(Separator, StringSplitOptions.RemoveEmptyEntries);
+                            line = line.Replace(".", ",");
+                        line_par = line.Split(Separator, StringSplitOptions.RemoveEmptyEntries);
                         // Lines with fewer than three fields, or whose first three fields are not
                         // numbers, are skipped; this covers header and blank lines. Fields past
                         // the third are ignored.
