@@ -333,14 +333,14 @@ namespace FindGeolCode
                                             polygxmax = polygymax = -1e38;
                                             polX.Clear();
                                             polY.Clear();
-                                            foreach (PointD point1 in part) //Search all points in SHP/SHX
+                                            foreach (PointD vertex in part) //Search all points in SHP/SHX
                                             {
-                                                polX.Add(point1.X);
-                                                polY.Add(point1.Y);
-                                                if (point1.X < polygxmin) polygxmin = point1.X;
-                                                if (point1.X > polygxmax) polygxmax = point1.X;
-                                                if (point1.Y < polygymin) polygymin = point1.Y;
-                                                if (point1.Y > polygymax) polygymax = point1.Y;
+                                                polX.Add(vertex.X);
+                                                polY.Add(vertex.Y);
+                                                if (vertex.X < polygxmin) polygxmin = vertex.X;
+                                                if (vertex.X > polygxmax) polygxmax = vertex.X;
+                                                if (vertex.Y < polygymin) polygymin = vertex.Y;
+                                                if (vertex.Y > polygymax) polygymax = vertex.Y;
                                             }
                                         
                                             /// Take only points with x,y in polygon extent
